@@ -78,4 +78,25 @@ public class DICntCtrlTests
         EventCenter.Report -= subscriber;
         Assert.Equal("InitDI failed ", title);
     }
+
+    [Fact]
+    public void ChannelsAreLaidOutInOneRowOrInRowsOfEightWithoutOverlap()
+    {
+        DICntCtrl small = new DICntCtrl(new CIO("127.0.0.1", module.Port, 4), true, false);
+        Control title = small.Controls["lbCnt"];
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.True(small.Controls["DICnt" + i].Left > title.Right);
+            Assert.Equal(small.Controls["DICnt0"].Top, small.Controls["DICnt" + i].Top);
+        }
+
+        DICntCtrl big = new DICntCtrl(new CIO("127.0.0.1", module.Port, 16), true, false);
+        for (int i = 0; i < 16; i++)
+            Assert.Equal(big.Controls["Clr" + (i / 8 * 8)].Top, big.Controls["Clr" + i].Top);
+        Assert.True(big.Controls["DICnt8"].Top > big.Controls["DICnt0"].Top);
+        foreach (Control a in big.Controls)
+            foreach (Control b in big.Controls)
+                Assert.True(a == b || !a.Bounds.IntersectsWith(b.Bounds), a.Text + " overlaps " + b.Text);
+        Assert.True(big.Height >= big.Controls["Clr15"].Bottom);
+    }
 }

@@ -47,7 +47,7 @@ namespace LANNOTRA
                 int chInterval = 15;
                 int chH = 18;
                 int cntY = 25;
-                int lineInterval = 50;
+                int lineInterval = 90;
 
                 lbDICh = new Label[diCh];
                 lbDICnt = new Label[diCh];
