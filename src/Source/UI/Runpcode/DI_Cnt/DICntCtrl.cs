@@ -46,7 +46,6 @@ namespace LANNOTRA
                 int cntLabWidth = 50;
                 int chInterval = 15;
                 int chH = 18;
-                int cntY = 25;
                 int lineInterval = 90;
 
                 lbDICh = new Label[diCh];
@@ -136,7 +135,6 @@ namespace LANNOTRA
         private void ClrCntButtonHandler(object sender, EventArgs e)
         {
             short result = 0;
-            Int16 devID = 0;
             Int16 chIndex = 0;
 
             chIndex = Convert.ToInt16(((Button)sender).Name.Substring(3));
